@@ -21,8 +21,8 @@ public class Object {
 		foreach ((Component from, Component to) in pairs) {
 			for (Type type = from.GetType(); type != typeof(Component); type = type.BaseType) {
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					object value = field.GetValue(from);
 					if (!field.IsDefined(typeof(NonSerializedAttribute), false)) {
+						object value = field.GetValue(from);
 						field.SetValue(to, value != null && copies.TryGetValue(value, out object child) ? child : value);
 					}
 				}

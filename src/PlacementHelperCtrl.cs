@@ -37,6 +37,7 @@ public class PlacementHelperCtrl : MonoBehaviour {
 					renderer.material.color = ValidColor;
 					ValidPlacement = true;
 				}else{
+					renderer.enabled = true;
 					transform.position = hit.point;
 					renderer.material.color = InvalidColor;
 					ValidPlacement = false;

@@ -94,6 +94,7 @@ public class RunnerCtrl : MonoBehaviour {
 			JumpTimer++;
 			if(JumpTimer >= JumpDuration){
 				JumpTimer = 0;
+				Jumping = false;
 			}
 		}
 		else{
@@ -109,8 +110,8 @@ public class RunnerCtrl : MonoBehaviour {
 		
 		//Time to disable speed up mode and return to original speed
 		if(SpeedUpActive && Time.time > SpeedUpResetTime){
-			// Undoes the Speed trigger's multiply on both current and base speed, so stacking is
-			// avoided only by TriggerExecuted.
+			// Undoes the Speed trigger's multiply on both current and base speed; it is made only
+			// once per speed-up.
 			RunnerSpeed /= SpeedUpMultiplier;
 			RunnerSpeed_orig /= SpeedUpMultiplier;
 			SpeedUpActive = false;
@@ -201,9 +202,12 @@ public class RunnerCtrl : MonoBehaviour {
 		// TriggerExecuted stops the multiply from repeating every step while inside the same
 		// trigger.
 		if(parentTag == "Speed" && TriggerExecuted == false){
-			//Create some speed, just multiply the speed by the speed factor
-			RunnerSpeed *= SpeedUpMultiplier;
-			RunnerSpeed_orig *= SpeedUpMultiplier;
+			//Create some speed, just multiply the speed by the speed factor;
+			//a Speed changer passed while sped up only restarts the timer
+			if(SpeedUpActive == false){
+				RunnerSpeed *= SpeedUpMultiplier;
+				RunnerSpeed_orig *= SpeedUpMultiplier;
+			}
 			SpeedUpResetTime = Time.time+SpeedUpTime;
 			SpeedUpActive = true;
 			TriggerExecuted = true;

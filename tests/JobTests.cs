@@ -148,9 +148,17 @@ public class JobTests {
 		Assert.Equal(-1, Runner.forward.z, 3);
 		WaitFor(() => Sound == "jump");
 		WaitFor(() => !runner.Jumping);
-		Assert.Equal(1.25f, Runner.position.y, 2);
-		Assert.Equal(2, Runner.position.z, 0);
+		//JumpDuration ends the jump while the runner is still in the air
+		Assert.True(Runner.position.y > 1.5f);
 		Assert.Equal(GameCtrl.GameStates.Running, State);
+		//a second Speed while sped up multiplies no more, so the old speed still comes back
+		Host.Start(1);
+		Play("press OK lets play!", "press Speed", "click 1 4", "press Speed", "click 3 4", "press PLAY!");
+		WaitFor(() => Game.StarsGathered == 1 && Sound == "speed");
+		runner = Runner.GetComponent<RunnerCtrl>();
+		Assert.Equal(0.1f, runner.RunnerSpeed, 4);
+		WaitFor(() => runner.RunnerSpeed < 0.1f);
+		Assert.Equal(0.05f, runner.RunnerSpeed, 4);
 	}
 
 	[Fact]

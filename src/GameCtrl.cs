@@ -166,7 +166,7 @@ public class GameCtrl : MonoBehaviour {
 				//and execute new turn of physics to move the runner
 				//into the level
 				
-				GameObject temp = (GameObject)Instantiate(RunnerPrefab, RunnerStartPost.position, RunnerStartPost.rotation);
+				Instantiate(RunnerPrefab, RunnerStartPost.position, RunnerStartPost.rotation);
 				
 				// The camera is reset after the new runner exists, so a camera that follows the
 				// runner can pick up the new one.
@@ -255,7 +255,7 @@ public class GameCtrl : MonoBehaviour {
 			
 				if(GUI.Button(new Rect(Screen.width/2-100, Screen.height/2+100, 200, 50), "OK lets play!")){
 					//Instantiate runner at start
-					GameObject temp = (GameObject)Instantiate(RunnerPrefab, RunnerStartPost.position, RunnerStartPost.rotation);
+					Instantiate(RunnerPrefab, RunnerStartPost.position, RunnerStartPost.rotation);
 					PlayInteractionSound(0);
 					//Change gamestate to editing phase
 					GameState = GameStates.Editing;

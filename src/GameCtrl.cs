@@ -112,7 +112,7 @@ public class GameCtrl : MonoBehaviour {
 					RaycastHit hit;
 					// This ray only hits ValidPlacementLayer, while the helper's own ray hits
 					// every layer; both must agree before a trigger is placed.
-					if(Physics.Raycast(ray, out hit, 100, (int)ValidPlacementLayer)){
+					if(Physics.Raycast(ray, out hit, 100, ValidPlacementLayer)){
 							// A hit on the layer with an invalid helper places nothing and plays
 							// no sound, yet still leaves placement mode below.
 							if(PlacementHelper.GetComponent<PlacementHelperCtrl>().ValidPlacement==true){

@@ -33,7 +33,7 @@ public class PlacementHelperCtrl : MonoBehaviour {
 					renderer.enabled = true;
 					// Sits the helper on top of the block: block y plus its z scale plus 0.51, for
 					// example y 0 and scale 1 give 1.51.
-					transform.position = new Vector3(hit.transform.position.x, hit.transform.position.y + hit.transform.localScale.z + (0.51f), hit.transform.position.z);
+					transform.position = new Vector3(hit.transform.position.x, hit.transform.position.y + hit.transform.localScale.z + 0.51f, hit.transform.position.z);
 					renderer.material.color = ValidColor;
 					ValidPlacement = true;
 				}else{

@@ -29,15 +29,14 @@ public class PlacementHelperCtrl : MonoBehaviour {
 			// Unlike GameCtrl's click test, this ray has no layer mask, so the first collider of
 			// any kind decides validity.
 			if(Physics.Raycast(ray, out hit, 100)){
+				renderer.enabled = true;
 				if(hit.transform.gameObject.tag == "GridBlock" || hit.transform.gameObject.tag == "Wall"){
-					renderer.enabled = true;
 					// Sits the helper on top of the block: block y plus its z scale plus 0.51, for
 					// example y 0 and scale 1 give 1.51.
 					transform.position = new Vector3(hit.transform.position.x, hit.transform.position.y + hit.transform.localScale.z + 0.51f, hit.transform.position.z);
 					renderer.material.color = ValidColor;
 					ValidPlacement = true;
 				}else{
-					renderer.enabled = true;
 					transform.position = hit.point;
 					renderer.material.color = InvalidColor;
 					ValidPlacement = false;
